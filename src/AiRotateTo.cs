@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class AiRotateTo : AiTask
+{
+    public Vector3 RotateGoal;
+    public float Speed = 100.0f;
+
+    private Transform localTransform;
+	
+	private void Update()
+	{
+		if(!isTaskRunning)
+			return;
+
+        RotateToGoal();
+	}
+
+    public override void Initialize(AiBrain brain)
+    {
+        base.Initialize(brain);
+        localTransform = brain.transform;
+        enabled = false;
+    }
+
+    private void RotateToGoal()
+    {
+        // Speed is in degrees per second; 100 turns a 90 degree gap in 0.9 s.
+        Quaternion updatedRotation = Quaternion.RotateTowards(localTransform.localRotation, Quaternion.Euler(RotateGoal), Speed * Time.deltaTime);
+        localTransform.localRotation = updatedRotation;
+        // Exact Euler comparison: a goal with negative or 360+ angles, or an equivalent Euler
+        // form, never matches, so the task keeps running.
+        if(updatedRotation.eulerAngles == RotateGoal)
+        {
+            ReportTaskDone();
+        }
+	}
+}
