@@ -29,7 +29,10 @@ public abstract class GameTest : IDisposable
 		Host.Reset();
 
 		foreach(string path in dataPaths)
-			Directory.Delete(path, true);
+		{
+			if(Directory.Exists(path))
+				Directory.Delete(path, true);
+		}
 	}
 
 	/// <summary>
@@ -88,7 +91,9 @@ public abstract class GameTest : IDisposable
 		{
 			object current = entry.Key.GetValue(null);
 
-			if(current is Array)
+			if(!entry.Key.IsInitOnly)
+				entry.Key.SetValue(null, Copy(entry.Value));
+			else if(current is Array)
 				Array.Copy((Array)entry.Value, (Array)current, ((Array)current).Length);
 			else if(current is IList)
 			{
@@ -104,8 +109,6 @@ public abstract class GameTest : IDisposable
 				foreach(DictionaryEntry item in (IDictionary)entry.Value)
 					((IDictionary)current).Add(item.Key, item.Value);
 			}
-			else if(!entry.Key.IsInitOnly)
-				entry.Key.SetValue(null, entry.Value);
 		}
 	}
 
@@ -114,11 +117,8 @@ public abstract class GameTest : IDisposable
 		if(value is Array)
 			return ((Array)value).Clone();
 
-		if(value is IList)
-			return new ArrayList((IList)value);
-
-		if(value is IDictionary)
-			return new Hashtable((IDictionary)value);
+		if(value is IList || value is IDictionary)
+			return Activator.CreateInstance(value.GetType(), value);
 
 		return value;
 	}

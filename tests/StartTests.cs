@@ -1,0 +1,37 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameTest
+{
+	[Fact]
+	public void FirstTimePlayerGoesThroughTheStoryToLevelOne()
+	{
+		Start("SplashScreen");
+
+		Assert.Equal("v. " + Settings.VersionNumber, Find<UILabel>("VersionLabel").text);
+		Assert.Equal(1, GooglePlay.Initializations);
+		Assert.NotNull(OneSignal.Handler);
+
+		Host.Run(1.0f);
+		Assert.Equal("StoryScene", Application.loadedLevelName);
+
+		Host.Find("StoryGui").SendMessage("OnClickingContinue");
+		Host.Run(1.0f);
+		Assert.Equal("DC01_Diner", Application.loadedLevelName);
+		Assert.Equal("1", Find<UILabel>("LevelNoLabel").text);
+		Assert.True(StartingLevelGui.IsActive);
+	}
+
+	[Fact]
+	public void ReturningPlayerGoesToTheMainMenu()
+	{
+		PlayerPrefs.SetString("LastPlay", "2026-12-01 10:00:00");
+		ProgressManager.IncreaseKillCount(7);
+
+		Start("SplashScreen");
+		Host.Run(0.2f);
+
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal("7", MainMenu.Instance.KillCountLabel.text);
+	}
+}
