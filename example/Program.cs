@@ -22,6 +22,7 @@ public static class Program
 		Scenes.Register();
 		Host.Start("SplashScreen");
 		Host.Frame();
+		Console.Write(Show(Host.Find("SplashScreenGui")));
 
 		string line;
 
