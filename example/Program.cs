@@ -19,10 +19,14 @@ public static class Program
 
 		Host.Reset();
 		Host.SceneLoaded += scene => Console.WriteLine("Loaded scene: " + scene);
+		Host.SceneEnding += scene =>
+		{
+			if(scene == "SplashScreen")
+				Console.Write(Show(Host.Find("SplashScreenGui")));
+		};
 		Scenes.Register();
 		Host.Start("SplashScreen");
 		Host.Frame();
-		Console.Write(Show(Host.Find("SplashScreenGui")));
 
 		string line;
 
@@ -80,6 +84,9 @@ public static class Program
 	private static void Click(string[] words)
 	{
 		GameObject target = Find(words[1]);
+
+		if(target == null)
+			return;
 
 		if(words.Length < 4)
 		{

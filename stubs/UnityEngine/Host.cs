@@ -54,6 +54,11 @@ namespace UnityEngine
 		/// </summary>
 		public static event Action<string> SceneLoaded;
 
+		/// <summary>
+		/// Raised before a scene's objects are destroyed to load the next one, with its name.
+		/// </summary>
+		public static event Action<string> SceneEnding;
+
 		#region Host API
 
 		/// <summary>
@@ -425,6 +430,9 @@ namespace UnityEngine
 		private static void LoadScene(string scene)
 		{
 			List<GameObject> kept = new List<GameObject>();
+
+			if(SceneEnding != null && Application.loadedLevelName.Length > 0)
+				SceneEnding(Application.loadedLevelName);
 
 			foreach(GameObject go in objects.ToArray())
 			{
