@@ -145,8 +145,7 @@ public class SkinInfoWindow : MonoBehaviour
 		AnalyticsManager.ReportWalletDecrease(this.selectedData.Price, this.selectedData.NameId);
 		if (!GooglePlay.IsSignedIn)
 		{
-			// When the player is not signed in, the new balance is passed here, not the price.
-			ProgressManager.AddUnsavedStars(stars);
+			ProgressManager.AddUnsavedStars(-this.selectedData.Price);
 		}
 		SkinManager.UnlockSkin(this.selectedSkin);
 		if (!SkinLoader.GotSkinOnDisk(this.selectedSkin))
