@@ -314,16 +314,17 @@ public static class IAPManager
 			return;
 		}
 
+		if (productType == Products.AdFreeVersion)
+		{
+			HandleAdFreeVersion();
+		}
+
 		cb.Callback(cb.Product);
 		callbacks.Remove(cb);
 
 		if (productType == Products.OneHundredStars || productType == Products.TwoHundredStars || productType == Products.FiveHundredStars)
 		{
 			Consume (productType);
-		}
-		else if (productType == Products.AdFreeVersion)
-		{
-			HandleAdFreeVersion();
 		}
 	}
 
