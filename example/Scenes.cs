@@ -73,9 +73,8 @@ public static class Scenes
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent<Camera>();
 
-		ShopGui shop = BuildShop();
 		BuildGuiManager();
-		BuildStartingLevelGui(shop);
+		BuildStartingLevelGui();
 		BuildStarBooster();
 
 		NarrativeRadio radio = Make<NarrativeRadio>("NarrativeRadio", null);
@@ -239,9 +238,14 @@ public static class Scenes
 		uiCamera.AddComponent<CameraShake>().AffectedAnchors = new UIAnchor[] { gui.HudTextContainer.AddComponent<UIAnchor>() };
 	}
 
-	private static void BuildStartingLevelGui(ShopGui shop)
+	/// <summary>
+	/// The shop is made after the start screen, so its Escape closes it before the start screen
+	/// looks whether it is open.
+	/// </summary>
+	private static void BuildStartingLevelGui()
 	{
 		StartingLevelGui start = Make<StartingLevelGui>("StartingLevelGui", null);
+		ShopGui shop = BuildShop();
 		GameObject info = Child(start.gameObject, "LevelInfoContainer", true);
 		start.LevelInfoContainers = new GameObject[] { info };
 		start.LevelNoLabel = Label(info, "LevelNoLabel");
