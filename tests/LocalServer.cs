@@ -68,5 +68,8 @@ public sealed class LocalServer : IDisposable
 		catch(ObjectDisposedException)
 		{
 		}
+		catch(IOException)
+		{
+		}
 	}
 }
