@@ -42,23 +42,14 @@ public sealed class LocalServer : IDisposable
 			while(true)
 			{
 				using(TcpClient client = listener.AcceptTcpClient())
-				using(NetworkStream stream = client.GetStream())
 				{
-					StreamReader reader = new StreamReader(stream, Encoding.ASCII);
-					string requestLine = reader.ReadLine() ?? string.Empty;
-
-					while(!string.IsNullOrEmpty(reader.ReadLine()))
+					try
+					{
+						Answer(client.GetStream());
+					}
+					catch(IOException)
 					{
 					}
-
-					string[] words = requestLine.Split(' ');
-					string name = Path.GetFileName(new Uri(words.Length > 1 ? words[1] : "http://x/").AbsolutePath);
-					string file = Path.Combine(Folder, name);
-					byte[] body = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
-					string status = File.Exists(file) || name.Length == 0 ? "200 OK" : "404 Not Found";
-					byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
-					stream.Write(head, 0, head.Length);
-					stream.Write(body, 0, body.Length);
 				}
 			}
 		}
@@ -68,8 +59,24 @@ public sealed class LocalServer : IDisposable
 		catch(ObjectDisposedException)
 		{
 		}
-		catch(IOException)
+	}
+
+	private void Answer(NetworkStream stream)
+	{
+		StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+		string requestLine = reader.ReadLine() ?? string.Empty;
+
+		while(!string.IsNullOrEmpty(reader.ReadLine()))
 		{
 		}
+
+		string[] words = requestLine.Split(' ');
+		string name = Path.GetFileName(new Uri(words.Length > 1 ? words[1] : "http://x/").AbsolutePath);
+		string file = Path.Combine(Folder, name);
+		byte[] body = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
+		string status = File.Exists(file) || name.Length == 0 ? "200 OK" : "404 Not Found";
+		byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+		stream.Write(head, 0, head.Length);
+		stream.Write(body, 0, body.Length);
 	}
 }
