@@ -50,7 +50,7 @@ public class AdsTests : GameTest
 		LoadsWithoutAnAd();
 		Assert.NotEmpty(PlayerPrefs.GetString("LastAdShown"));
 
-		PlayerPrefs.SetString("LastAdShown", DateTime.Now.AddMinutes(-2).ToString("HH:mm"));
+		PlayerPrefs.SetString("LastAdShown", DateTime.Now.ToString("HH:mm"));
 		LoadsWithoutAnAd();
 	}
 
