@@ -73,9 +73,10 @@ public static class Scenes
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent<Camera>();
 
-		ShopGui shop = BuildShop();
+		// The start screen comes before the shop, so that Escape in the shop closes only the shop.
+		StartingLevelGui start = BuildStartingLevelGui();
+		start.ShopGuiObj = start.AmmoContainer.ShopObj = start.ReloadContainer.ShopObj = BuildShop();
 		BuildGuiManager();
-		BuildStartingLevelGui(shop);
 		BuildStarBooster();
 
 		NarrativeRadio radio = Make<NarrativeRadio>("NarrativeRadio", null);
@@ -225,6 +226,7 @@ public static class Scenes
 		{
 			bulletGui.ArrayOfBullets[i] = Sprite(bullets, "Bullet" + i, string.Empty);
 			bulletGui.ArrayOfFlashBullets[i] = Sprite(bullets, "FlashBullet" + i, string.Empty);
+			bulletGui.ArrayOfFlashBullets[i].enabled = false;
 		}
 
 		bulletGui.BulletInfinite = Sprite(bullets, "BulletInfinite", "Bullets_Infinite");
@@ -239,7 +241,7 @@ public static class Scenes
 		uiCamera.AddComponent<CameraShake>().AffectedAnchors = new UIAnchor[] { gui.HudTextContainer.AddComponent<UIAnchor>() };
 	}
 
-	private static void BuildStartingLevelGui(ShopGui shop)
+	private static StartingLevelGui BuildStartingLevelGui()
 	{
 		StartingLevelGui start = Make<StartingLevelGui>("StartingLevelGui", null);
 		GameObject info = Child(start.gameObject, "LevelInfoContainer", true);
@@ -266,16 +268,15 @@ public static class Scenes
 			start.CountDownTextures[i] = (Texture2D)Resources.Load("Graphics/CountDown" + (i + 1), typeof(Texture2D));
 		}
 
-		start.AmmoContainer = PowerupWindow("BuyPowerupWindow_Ammo", start.gameObject, BuyPowerupWindow.PowerUps.UnlimitedAmmo, shop);
-		start.ReloadContainer = PowerupWindow("BuyPowerupWindow_Reload", start.gameObject, BuyPowerupWindow.PowerUps.FastReload, shop);
-		start.ShopGuiObj = shop;
+		start.AmmoContainer = PowerupWindow("BuyPowerupWindow_Ammo", start.gameObject, BuyPowerupWindow.PowerUps.UnlimitedAmmo);
+		start.ReloadContainer = PowerupWindow("BuyPowerupWindow_Reload", start.gameObject, BuyPowerupWindow.PowerUps.FastReload);
+		return start;
 	}
 
-	private static BuyPowerupWindow PowerupWindow(string name, GameObject parent, BuyPowerupWindow.PowerUps powerUp, ShopGui shop)
+	private static BuyPowerupWindow PowerupWindow(string name, GameObject parent, BuyPowerupWindow.PowerUps powerUp)
 	{
 		BuyPowerupWindow window = PopIn<BuyPowerupWindow>(name, parent);
 		window.PowerUp = powerUp;
-		window.ShopObj = shop;
 		window.DefaultContainer = Child(window.ScaleableContainer.gameObject, "DefaultContainer", true);
 		window.OutOfStarsContainer = Child(window.ScaleableContainer.gameObject, "OutOfStarsContainer", false);
 		window.WatchAdBtnContainers = new GameObject[]
