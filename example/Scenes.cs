@@ -224,6 +224,7 @@ public static class Scenes
 		{
 			bulletGui.ArrayOfBullets[i] = Sprite(bullets, "Bullet" + i, string.Empty);
 			bulletGui.ArrayOfFlashBullets[i] = Sprite(bullets, "FlashBullet" + i, string.Empty);
+			bulletGui.ArrayOfFlashBullets[i].enabled = false;
 		}
 
 		bulletGui.BulletInfinite = Sprite(bullets, "BulletInfinite", "Bullets_Infinite");
@@ -270,16 +271,15 @@ public static class Scenes
 			start.CountDownTextures[i] = (Texture2D)Resources.Load("Graphics/CountDown" + (i + 1), typeof(Texture2D));
 		}
 
-		start.AmmoContainer = PowerupWindow("BuyPowerupWindow_Ammo", start.gameObject, BuyPowerupWindow.PowerUps.UnlimitedAmmo, shop);
-		start.ReloadContainer = PowerupWindow("BuyPowerupWindow_Reload", start.gameObject, BuyPowerupWindow.PowerUps.FastReload, shop);
-		start.ShopGuiObj = shop;
+		start.AmmoContainer = PowerupWindow("BuyPowerupWindow_Ammo", start.gameObject, BuyPowerupWindow.PowerUps.UnlimitedAmmo);
+		start.ReloadContainer = PowerupWindow("BuyPowerupWindow_Reload", start.gameObject, BuyPowerupWindow.PowerUps.FastReload);
+		start.ShopGuiObj = start.AmmoContainer.ShopObj = start.ReloadContainer.ShopObj = shop;
 	}
 
-	private static BuyPowerupWindow PowerupWindow(string name, GameObject parent, BuyPowerupWindow.PowerUps powerUp, ShopGui shop)
+	private static BuyPowerupWindow PowerupWindow(string name, GameObject parent, BuyPowerupWindow.PowerUps powerUp)
 	{
 		BuyPowerupWindow window = PopIn<BuyPowerupWindow>(name, parent);
 		window.PowerUp = powerUp;
-		window.ShopObj = shop;
 		window.DefaultContainer = Child(window.ScaleableContainer.gameObject, "DefaultContainer", true);
 		window.OutOfStarsContainer = Child(window.ScaleableContainer.gameObject, "OutOfStarsContainer", false);
 		window.WatchAdBtnContainers = new GameObject[]
