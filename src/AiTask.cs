@@ -37,8 +37,9 @@ public class AiTask : MonoBehaviour
     {
         isTaskRunning = false;
         enabled = false;
-        // The next task starts before the code below runs, so hasBeenRunOnce is set only after the
-        // brain has already rebuilt any queue.
+        // Checked by the brain when rebuilding the queue to skip OnlyRunOnce tasks, so it is set
+        // before the next task starts.
+        hasBeenRunOnce = true;
         brain.NextTask();
 
         // Determine task position
@@ -50,8 +51,5 @@ public class AiTask : MonoBehaviour
 
         // Report task done
         SoundManager.Instance.ZSS.ReportZombieTaskDone(taskPosition);
-
-        // Checked by the brain when rebuilding the queue to skip OnlyRunOnce tasks.
-        hasBeenRunOnce = true;
     }
 }
