@@ -25,6 +25,10 @@ public class Character : MonoBehaviour
 	private AiBrain brain;
 	private Transform meltingMesh;
 	private GameObject graphicalMesh;
+	/// <summary>
+	/// The skin StartLoadingMesh chose: the current one, or the default when that is not on disk.
+	/// </summary>
+	private SkinManager.Skins meshSkin;
 	private Material originalMaterial;
 	
 	private bool sizeUpMeltingMesh;
@@ -247,6 +251,8 @@ public class Character : MonoBehaviour
 		{
 			skin = SkinManager.Skins.Default;
 		}
+		
+		meshSkin = skin;
 		
 		// Handle in memory
 		if(!SkinLoader.GotSkinInMemory(skin))
@@ -483,20 +489,19 @@ public class Character : MonoBehaviour
 		// Load error
 		if(statusId != 0)
 		{
-			Debug.LogError("Error! Could not load skin: " + SkinManager.CurrentSkin + " Type: " + ZombieType);
+			Debug.LogError("Error! Could not load skin: " + meshSkin + " Type: " + ZombieType);
 			
 			// Disabling the object keeps StartTasks from running without a mesh.
 			gameObject.SetActive(false);
 			return;
 		}
 		
-		// Looks up SkinManager.CurrentSkin, not the default fallback chosen on load.
-		GameObject skin = SkinLoader.GetSkinFromMemory(SkinManager.CurrentSkin, ZombieType);
+		GameObject skin = SkinLoader.GetSkinFromMemory(meshSkin, ZombieType);
 		
 		// Error?
 		if(skin == null)
 		{
-			Debug.LogError("Error! Could not load skin: " + SkinManager.CurrentSkin + " Type: " + ZombieType);
+			Debug.LogError("Error! Could not load skin: " + meshSkin + " Type: " + ZombieType);
 			
 			gameObject.SetActive(false);
 			return;
@@ -529,12 +534,12 @@ public class Character : MonoBehaviour
 		if(TrapToCarry != CarryTraps.None)
 		{
 			// Load trap object
-			GameObject trap = SkinLoader.LoadTrap(SkinManager.CurrentSkin, TrapToCarry);
+			GameObject trap = SkinLoader.LoadTrap(meshSkin, TrapToCarry);
 			
 			// Did we successfully load the trap
 			if(trap == null)
 			{
-				Debug.LogError("Error! Could not load trap: " + SkinManager.CurrentSkin + " Type: " + TrapToCarry);
+				Debug.LogError("Error! Could not load trap: " + meshSkin + " Type: " + TrapToCarry);
 			}
 			else
 			{
