@@ -120,7 +120,7 @@ public class Character : MonoBehaviour
 		
 		// The in-zone GUI object is destroyed here rather than deactivated.
 		if(inZoneObject != null)
-			UnityEngine.Object.Destroy(inZoneObject);
+			UnityEngine.Object.Destroy(inZoneObject.gameObject);
 		
 		#region Google Play services
 		
@@ -172,7 +172,7 @@ public class Character : MonoBehaviour
 		
 		// Destroy the in zone object
 		if(inZoneObject != null)
-			UnityEngine.Object.Destroy(inZoneObject);
+			UnityEngine.Object.Destroy(inZoneObject.gameObject);
 	}
 	#endregion
 
@@ -236,9 +236,10 @@ public class Character : MonoBehaviour
 	private void StartLoadingMesh()
 	{
 		// On a skin switch the old mesh and its rigid bodies are dropped before the new one is
-		// added.
+		// added; the mesh is detached at once, so the lookups by path find the new one.
 		if(graphicalMesh != null)
 		{
+			graphicalMesh.transform.parent = null;
 			Destroy(graphicalMesh);
 			
 			listOfRigidBodies.Clear();
