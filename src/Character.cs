@@ -25,6 +25,10 @@ public class Character : MonoBehaviour
 	private AiBrain brain;
 	private Transform meltingMesh;
 	private GameObject graphicalMesh;
+	/// <summary>
+	/// The skin StartLoadingMesh chose: the current one, or the default when that is not on disk.
+	/// </summary>
+	private SkinManager.Skins meshSkin;
 	private Material originalMaterial;
 	
 	private bool sizeUpMeltingMesh;
@@ -116,7 +120,7 @@ public class Character : MonoBehaviour
 		
 		// The in-zone GUI object is destroyed here rather than deactivated.
 		if(inZoneObject != null)
-			UnityEngine.Object.Destroy(inZoneObject);
+			UnityEngine.Object.Destroy(inZoneObject.gameObject);
 		
 		#region Google Play services
 		
@@ -168,7 +172,7 @@ public class Character : MonoBehaviour
 		
 		// Destroy the in zone object
 		if(inZoneObject != null)
-			UnityEngine.Object.Destroy(inZoneObject);
+			UnityEngine.Object.Destroy(inZoneObject.gameObject);
 	}
 	#endregion
 
@@ -232,9 +236,10 @@ public class Character : MonoBehaviour
 	private void StartLoadingMesh()
 	{
 		// On a skin switch the old mesh and its rigid bodies are dropped before the new one is
-		// added.
+		// added; the mesh is detached at once, so the lookups by path find the new one.
 		if(graphicalMesh != null)
 		{
+			graphicalMesh.transform.parent = null;
 			Destroy(graphicalMesh);
 			
 			listOfRigidBodies.Clear();
@@ -247,6 +252,8 @@ public class Character : MonoBehaviour
 		{
 			skin = SkinManager.Skins.Default;
 		}
+		
+		meshSkin = skin;
 		
 		// Handle in memory
 		if(!SkinLoader.GotSkinInMemory(skin))
@@ -483,20 +490,19 @@ public class Character : MonoBehaviour
 		// Load error
 		if(statusId != 0)
 		{
-			Debug.LogError("Error! Could not load skin: " + SkinManager.CurrentSkin + " Type: " + ZombieType);
+			Debug.LogError("Error! Could not load skin: " + meshSkin + " Type: " + ZombieType);
 			
 			// Disabling the object keeps StartTasks from running without a mesh.
 			gameObject.SetActive(false);
 			return;
 		}
 		
-		// Looks up SkinManager.CurrentSkin, not the default fallback chosen on load.
-		GameObject skin = SkinLoader.GetSkinFromMemory(SkinManager.CurrentSkin, ZombieType);
+		GameObject skin = SkinLoader.GetSkinFromMemory(meshSkin, ZombieType);
 		
 		// Error?
 		if(skin == null)
 		{
-			Debug.LogError("Error! Could not load skin: " + SkinManager.CurrentSkin + " Type: " + ZombieType);
+			Debug.LogError("Error! Could not load skin: " + meshSkin + " Type: " + ZombieType);
 			
 			gameObject.SetActive(false);
 			return;
@@ -529,12 +535,12 @@ public class Character : MonoBehaviour
 		if(TrapToCarry != CarryTraps.None)
 		{
 			// Load trap object
-			GameObject trap = SkinLoader.LoadTrap(SkinManager.CurrentSkin, TrapToCarry);
+			GameObject trap = SkinLoader.LoadTrap(meshSkin, TrapToCarry);
 			
 			// Did we successfully load the trap
 			if(trap == null)
 			{
-				Debug.LogError("Error! Could not load trap: " + SkinManager.CurrentSkin + " Type: " + TrapToCarry);
+				Debug.LogError("Error! Could not load trap: " + meshSkin + " Type: " + TrapToCarry);
 			}
 			else
 			{
