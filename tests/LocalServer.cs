@@ -41,31 +41,39 @@ public sealed class LocalServer : IDisposable
 		{
 			while(true)
 			{
-				using(TcpClient client = listener.AcceptTcpClient())
-				using(NetworkStream stream = client.GetStream())
+				// A request given up by its client (an aborted download) leaves the server serving.
+				try
 				{
-					StreamReader reader = new StreamReader(stream, Encoding.ASCII);
-					string requestLine = reader.ReadLine() ?? string.Empty;
-
-					while(!string.IsNullOrEmpty(reader.ReadLine()))
+					using(TcpClient client = listener.AcceptTcpClient())
+					using(NetworkStream stream = client.GetStream())
 					{
-					}
+						StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+						string requestLine = reader.ReadLine() ?? string.Empty;
 
-					string[] words = requestLine.Split(' ');
-					string name = Path.GetFileName(new Uri(words.Length > 1 ? words[1] : "http://x/").AbsolutePath);
-					string file = Path.Combine(Folder, name);
-					byte[] body = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
-					string status = File.Exists(file) || name.Length == 0 ? "200 OK" : "404 Not Found";
-					byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
-					stream.Write(head, 0, head.Length);
-					stream.Write(body, 0, body.Length);
+						while(!string.IsNullOrEmpty(reader.ReadLine()))
+						{
+						}
+
+						string[] words = requestLine.Split(' ');
+						string name = Path.GetFileName(new Uri(words.Length > 1 ? words[1] : "http://x/").AbsolutePath);
+						string file = Path.Combine(Folder, name);
+						byte[] body = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
+						string status = File.Exists(file) || name.Length == 0 ? "200 OK" : "404 Not Found";
+						byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+						stream.Write(head, 0, head.Length);
+						stream.Write(body, 0, body.Length);
+					}
+				}
+				catch(IOException)
+				{
 				}
 			}
 		}
 		catch(SocketException)
 		{
 		}
-		catch(ObjectDisposedException)
+		// Also ObjectDisposedException, and "not listening" when stopped before the first accept.
+		catch(InvalidOperationException)
 		{
 		}
 	}
