@@ -234,6 +234,7 @@ public class Downloader : MonoBehaviour
 		downloadStream.Dispose();
 		downloadStream = null;
 		isDownloading = false;
+		callbacks.Remove(fileToDownload);
 	}
 	
 	public bool CheckIfFileIsOnDisk(string fileName)
