@@ -382,6 +382,7 @@ public static class Scenes
 		window.gameObject.SetActive(false);
 		window.ScaleableContainer = Child(window.gameObject, "ScaleableContainer", true).transform;
 		window.ScaleTween = window.ScaleableContainer.gameObject.AddComponent<TweenScale>();
+		window.ScaleTween.from = Vector3.zero;
 		return window;
 	}
 
