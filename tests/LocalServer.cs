@@ -56,7 +56,8 @@ public sealed class LocalServer : IDisposable
 		catch(SocketException)
 		{
 		}
-		catch(ObjectDisposedException)
+		// Also ObjectDisposedException, and "not listening" when stopped before the first accept.
+		catch(InvalidOperationException)
 		{
 		}
 	}
