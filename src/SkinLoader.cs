@@ -110,9 +110,9 @@ public static class SkinLoader
 	/// </summary>
 	public static void DownloadSkins(SkinManager.Skins skin, Action<int> callback)
 	{
-		if(!AddWaitingCaller(skin, callback))
-			return;
-		
+		// Asked even while a request is out: Downloader ignores it while downloading, and takes it
+		// after an abort.
+		AddWaitingCaller(skin, callback);
 		requestedFrom[skin] = Downloader.Instance;
 		Downloader.Instance.DownloadSkin(GetFileName(skin), (status, data) => OnSkinFileLoaded(skin, status, data));
 	}

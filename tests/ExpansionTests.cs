@@ -106,13 +106,14 @@ public class ExpansionTests : GameTest
 		using(LocalServer server = new LocalServer())
 		{
 			File.WriteAllText(Path.Combine(server.Folder, "SkinPack_Cube.unity"), "prefab Male\n: Animator\n");
-			Downloader.Instance.DownloadSkin("SkinPack_Cube.unity", (status, data) => results.Add(status));
+			SkinLoader.DownloadSkins(SkinManager.Skins.Cube, results.Add);
 			Downloader.Instance.AbortDownload();
-			Downloader.Instance.DownloadSkin("SkinPack_Cube.unity", (status, data) => results.Add(status));
+			SkinLoader.DownloadSkins(SkinManager.Skins.Cube, results.Add);
 			Host.Run(0.2f);
 		}
 
-		Assert.Equal(new[] { 0 }, results);
+		Assert.Equal(new[] { 0, 0 }, results);
+		Assert.True(SkinLoader.GotSkinInMemory(SkinManager.Skins.Cube));
 	}
 
 	[Fact]
