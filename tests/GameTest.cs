@@ -41,10 +41,10 @@ public abstract class GameTest : IDisposable
 	protected void NewDevice()
 	{
 		Host.Reset();
-		RestoreStatics();
 		string path = Path.Combine(Path.GetTempPath(), "zombie-tests", Guid.NewGuid().ToString("N"));
 		dataPaths.Add(path);
 		Application.persistentDataPath = path;
+		RestoreStatics();
 		Scenes.Register();
 	}
 
