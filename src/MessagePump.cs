@@ -67,13 +67,7 @@ public class MessagePump : MonoBehaviour
 		
 		for(int i = 0; i < receivers.Length; i++)
 		{
-			if(receivers[i] == null)
-				continue;
-			
-			if(value == null)
-				receivers[i].SendMessage(message, SendMessageOptions.DontRequireReceiver);
-			else
-				receivers[i].SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+			receivers[i].SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	#endregion

@@ -102,14 +102,6 @@ public static class GooglePlay
 	}
 
 	/// <summary>
-	/// Test-only: signs the player out. The game never calls it.
-	/// </summary>
-	public static void SignOut()
-	{
-		signedIn = false;
-	}
-
-	/// <summary>
 	/// Counts the call; it signs nobody in (there is no account here).
 	/// </summary>
 	public static void InitializeGooglePlay()

@@ -16,14 +16,6 @@ public abstract class UITweener : MonoBehaviour
 	private float factor;
 
 	/// <summary>
-	/// How far the tween is, 0 to 1.
-	/// </summary>
-	public float tweenFactor
-	{
-		get { return factor; }
-	}
-
-	/// <summary>
 	/// Enables the tween; it plays from its current factor to the end.
 	/// </summary>
 	public void PlayForward()

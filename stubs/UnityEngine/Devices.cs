@@ -96,7 +96,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public bool mute;
-		public float volume = 1.0f;
 
 		public bool isPlaying { get; private set; }
 
@@ -108,12 +107,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			isPlaying = false;
-		}
-
-		public void PlayOneShot(AudioClip oneShot)
-		{
-			clip = oneShot;
-			isPlaying = true;
 		}
 	}
 }

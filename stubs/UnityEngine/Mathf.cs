@@ -61,12 +61,6 @@ namespace UnityEngine
 			return Math.Abs(value);
 		}
 
-		/// <summary>True when a and b differ by less than a millionth of the larger (or by a few float epsilons near zero).</summary>
-		public static bool Approximately(float a, float b)
-		{
-			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
-		}
-
 		public static float Sqrt(float value)
 		{
 			return (float)Math.Sqrt(value);

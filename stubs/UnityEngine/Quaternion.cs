@@ -92,12 +92,6 @@ namespace UnityEngine
 			return (float)(Math.Acos(Math.Min(Math.Abs(dot), 1.0)) * 2.0 * 180.0 / Math.PI);
 		}
 
-		/// <summary>Spherical interpolation, t clamped to [0, 1].</summary>
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
 		/// <summary>Turns from towards to by at most maxDegreesDelta; gives to itself once within reach.</summary>
 		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
 		{

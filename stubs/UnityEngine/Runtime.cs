@@ -175,11 +175,6 @@ namespace UnityEngine
 			Write(Convert.ToString(message));
 		}
 
-		public static void LogWarning(object message)
-		{
-			Write("Warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			Write("Error: " + message);
