@@ -59,13 +59,16 @@ public static class Program
 				Click(words);
 				break;
 			case "hit":
-				Hit(Find(words[1]).GetComponent<Character>());
+				if(Find(words[1]) != null && Find("Player") != null)
+					Hit(Find(words[1]).GetComponent<Character>());
 				break;
 			case "shoot":
-				Player.Instance.ShotsFired++;
+				if(Find("Player") != null)
+					Player.Instance.ShotsFired++;
 				break;
 			case "trap":
-				Find(words[1]).GetComponent<Character>().HitByTrap((Trap.TrapType)Enum.Parse(typeof(Trap.TrapType), words[2]));
+				if(Find(words[1]) != null)
+					Find(words[1]).GetComponent<Character>().HitByTrap((Trap.TrapType)Enum.Parse(typeof(Trap.TrapType), words[2]));
 				break;
 			case "show":
 				Console.Write(Show(Find(words[1])));

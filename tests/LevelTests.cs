@@ -194,7 +194,7 @@ public class LevelTests : GameTest
 		Assert.True(Host.Find("SettingsWindowGui").activeSelf);
 		Assert.Equal(0f, Time.timeScale);
 		Find<UIToggle>("SoundToggle").value = true;
-		Find<UIToggle>("MusicToggle").value = true;
+		Send("MusicToggle", "OnClick");
 		Find<UISlider>("ScopeSpeedSlider").value = 1f;
 		Send("SettingsWindowGui", "OnClickingHideSettingsWindow");
 		Assert.Equal(1f, Time.timeScale);

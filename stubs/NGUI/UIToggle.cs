@@ -49,4 +49,12 @@ public class UIToggle : MonoBehaviour
 			}
 		}
 	}
+
+	/// <summary>
+	/// A click flips the box.
+	/// </summary>
+	private void OnClick()
+	{
+		value = !value;
+	}
 }
