@@ -6,7 +6,8 @@ using UnityEngine;
 /// <summary>
 /// The host: with no engine to be had, it does the engine's part of starting the game. It
 /// registers the scenes' builders, loads scene 0 (the splash screen) and runs frames, then reads
-/// commands from standard input, one a line, until the end:
+/// commands from standard input, one a line, until the end. With the argument "handheld" the
+/// device is an Android handheld. The commands:
 ///   wait SECONDS | key Escape | click OBJECT METHOD [ARG] | hit OBJECT | shoot |
 ///   trap OBJECT TYPE | show OBJECT | quit
 /// </summary>
@@ -18,6 +19,13 @@ public static class Program
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
 		Host.Reset();
+
+		if(args.Length > 0 && args[0] == "handheld")
+		{
+			SystemInfo.deviceType = DeviceType.Handheld;
+			Application.platform = RuntimePlatform.Android;
+		}
+
 		Host.SceneLoaded += scene => Console.WriteLine("Loaded scene: " + scene);
 		Host.SceneEnding += scene =>
 		{

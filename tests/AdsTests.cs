@@ -181,12 +181,6 @@ public class AdsTests : GameTest
 		return Report.Instance.Reports.Select(r => r.ToString()).ToArray();
 	}
 
-	private static void Handheld()
-	{
-		SystemInfo.deviceType = DeviceType.Handheld;
-		Application.platform = RuntimePlatform.Android;
-	}
-
 	/// <summary>
 	/// Lets the network check's 3 s pass, then checks and waits for the answer.
 	/// </summary>

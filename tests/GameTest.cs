@@ -57,6 +57,15 @@ public abstract class GameTest : IDisposable
 		Host.Frame();
 	}
 
+	/// <summary>
+	/// Makes the device an Android handheld, as the host's "handheld" argument does.
+	/// </summary>
+	protected static void Handheld()
+	{
+		SystemInfo.deviceType = DeviceType.Handheld;
+		Application.platform = RuntimePlatform.Android;
+	}
+
 	protected static T Find<T>(string name) where T : Component
 	{
 		return Host.Find(name).GetComponent<T>();

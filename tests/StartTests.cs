@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,25 @@ public class StartTests : GameTest
 		Assert.Equal("DC01_Diner", Application.loadedLevelName);
 		Assert.Equal("1", Find<UILabel>("LevelNoLabel").text);
 		Assert.True(StartingLevelGui.IsActive);
+	}
+
+	[Fact]
+	public void OnAHandheldTheStartLoadsTheRegionAtTheExpansionPathAndGoesToLevelOne()
+	{
+		Handheld();
+		Assert.NotNull(Downloader.Instance);
+		Directory.CreateDirectory(Downloader.GetExpansionFilePath());
+		File.WriteAllText(Downloader.GetExpansionFilePath() + "Expansion_1_7.unity", "scene BV11_NuclearDump\nscene BV12_ElectricStation\n");
+
+		Start("SplashScreen");
+		Host.Run(1.0f);
+		Assert.True(ExpansionManager.IsRegionAvailable(1));
+		Assert.Equal("StoryScene", Application.loadedLevelName);
+
+		Host.Find("StoryGui").SendMessage("OnClickingContinue");
+		Host.Run(1.0f);
+		Assert.Equal("DC01_Diner", Application.loadedLevelName);
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("Error: Exception"));
 	}
 
 	[Fact]

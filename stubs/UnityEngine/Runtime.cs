@@ -133,7 +133,7 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		/// <summary>
-		/// Settable: Desktop here; a test sets Handheld to take the game's Android paths.
+		/// Settable: Desktop here; the host or a test sets Handheld to take the game's Android paths.
 		/// </summary>
 		public static DeviceType deviceType { get; set; }
 	}
@@ -227,36 +227,70 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// There is no Java runtime here: every call answers the default value.
+	/// There is no Java runtime here: the calls the game makes get a device's answers (an installed
+	/// package of version 1, mounted storage in a folder under the data path); every other call
+	/// answers the default value.
 	/// </summary>
 	public class AndroidJavaObject : IDisposable
 	{
+		private const string PackageName = "com.example.zombieshooter";
+
+		private readonly string className;
+		private readonly object[] arguments;
+
 		public AndroidJavaObject(string className, params object[] args)
 		{
+			this.className = className;
+			arguments = args;
 		}
 
 		public T Call<T>(string methodName, params object[] args)
 		{
-			return default(T);
+			return Answer<T>(methodName);
 		}
 
 		public T Get<T>(string fieldName)
 		{
-			return default(T);
+			return Answer<T>(fieldName);
 		}
 
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
-			return default(T);
+			return Answer<T>(methodName);
 		}
 
 		public T GetStatic<T>(string fieldName)
 		{
-			return default(T);
+			return Answer<T>(fieldName);
 		}
 
 		public void Dispose()
 		{
+		}
+
+		private T Answer<T>(string member)
+		{
+			switch(className + "." + member)
+			{
+				case "com.unity3d.player.UnityPlayer.currentActivity":
+					return (T)(object)new AndroidJavaObject("android.app.Activity");
+				case "android.app.Activity.getPackageName":
+					return (T)(object)PackageName;
+				case "android.app.Activity.getPackageManager":
+					return (T)(object)new AndroidJavaObject("android.content.pm.PackageManager");
+				case "android.content.pm.PackageManager.getPackageInfo":
+					return (T)(object)new AndroidJavaObject("android.content.pm.PackageInfo");
+				case "android.content.pm.PackageInfo.versionCode":
+					return (T)(object)1;
+				case "android.os.Environment.getExternalStorageState":
+					return (T)(object)"mounted";
+				case "android.os.Environment.getExternalStorageDirectory":
+					return (T)(object)new AndroidJavaObject("java.io.File", Path.Combine(Application.persistentDataPath, "sdcard"));
+				case "java.io.File.getPath":
+					return (T)arguments[0];
+				default:
+					return default(T);
+			}
 		}
 	}
 
