@@ -67,16 +67,17 @@ public static class Program
 				Click(words);
 				break;
 			case "hit":
-				if(Find(words[1]) != null && Find("Player") != null)
-					Hit(Find(words[1]).GetComponent<Character>());
+				Hit(Find(words[1]));
 				break;
 			case "shoot":
 				if(Find("Player") != null)
 					Player.Instance.ShotsFired++;
 				break;
 			case "trap":
-				if(Find(words[1]) != null)
-					Find(words[1]).GetComponent<Character>().HitByTrap((Trap.TrapType)Enum.Parse(typeof(Trap.TrapType), words[2]));
+				GameObject trapped = Find(words[1]);
+
+				if(trapped != null)
+					trapped.GetComponent<Character>().HitByTrap((Trap.TrapType)Enum.Parse(typeof(Trap.TrapType), words[2]));
 				break;
 			case "show":
 				Console.Write(Show(Find(words[1])));
@@ -112,10 +113,15 @@ public static class Program
 
 	/// <summary>
 	/// What the gun does with a shot that hits a zombie: the shot is counted, the zombie is hit
-	/// where it stands, and the score and its damage text are shown.
+	/// where it stands, and the score and its damage text are shown. With no such object, or no
+	/// player, nothing happens.
 	/// </summary>
-	private static void Hit(Character zombie)
+	private static void Hit(GameObject target)
 	{
+		if(target == null || Find("Player") == null)
+			return;
+
+		Character zombie = target.GetComponent<Character>();
 		Player.Instance.ShotsFired++;
 
 		if(!zombie.IsAlive)

@@ -28,8 +28,9 @@ public class StartTests : GameTest
 	{
 		Handheld();
 		Assert.NotNull(Downloader.Instance);
-		Directory.CreateDirectory(Downloader.GetExpansionFilePath());
-		File.WriteAllText(Downloader.GetExpansionFilePath() + "Expansion_1_7.unity", "scene BV11_NuclearDump\nscene BV12_ElectricStation\n");
+		string folder = Downloader.GetExpansionFilePath();
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(folder + "Expansion_1_7.unity", "scene BV11_NuclearDump\nscene BV12_ElectricStation\n");
 
 		Start("SplashScreen");
 		Host.Run(1.0f);
