@@ -9,7 +9,7 @@ using UnityEngine;
 /// commands from standard input, one a line, until the end. With the argument "handheld" the
 /// device is an Android handheld. The commands:
 ///   wait SECONDS | key Escape | click OBJECT METHOD [ARG] | hit OBJECT | shoot |
-///   trap OBJECT TYPE | show OBJECT | quit
+///   trap OBJECT TYPE | drag OBJECT VALUE | show OBJECT | quit
 /// </summary>
 public static class Program
 {
@@ -78,6 +78,12 @@ public static class Program
 
 				if(trapped != null)
 					trapped.GetComponent<Character>().HitByTrap((Trap.TrapType)Enum.Parse(typeof(Trap.TrapType), words[2]));
+				break;
+			case "drag":
+				GameObject slider = Find(words[1]);
+
+				if(slider != null)
+					slider.GetComponent<UIProgressBar>().value = float.Parse(words[2], CultureInfo.InvariantCulture);
 				break;
 			case "show":
 				Console.Write(Show(Find(words[1])));
