@@ -119,7 +119,7 @@ public class Downloader : MonoBehaviour
 		if (string.IsNullOrEmpty(diskLocation))
 			diskLocation = GetExpansionFilePath();
         
-        if (!Directory.Exists(diskLocation))
+        if (diskLocation != null && !Directory.Exists(diskLocation))
         {
             Directory.CreateDirectory(diskLocation);
             Debug.Log("Creating folder structure for expansion files (Downloader.cs)");
@@ -149,7 +149,7 @@ public class Downloader : MonoBehaviour
 		if (string.IsNullOrEmpty(diskLocation))
 			diskLocation = GetExpansionFilePath();
         
-        if (!Directory.Exists(diskLocation))
+        if (diskLocation != null && !Directory.Exists(diskLocation))
         {
             Directory.CreateDirectory(diskLocation);
             Debug.Log("Creating folder structure for expansion files (Downloader.cs)");
@@ -172,7 +172,7 @@ public class Downloader : MonoBehaviour
 		if (isDownloading)
 			return;
 		
-		callbacks.Add(skinFileName, callback);
+		EnqueueCallback(skinFileName, callback);
 		
 		SetupDownload(skinFileName);
 	}
@@ -339,7 +339,11 @@ public class Downloader : MonoBehaviour
 			Debug.Log(fileName + " has been successfully been loaded to the memory.");
 		}
 		
-		isDownloading = false;
+		file.Dispose();
+		
+		// Only the downloaded file's load ends the download; a load from disk meanwhile does not.
+		if (fileId == fileToDownload)
+			isDownloading = false;
 	}
 	
 	private void EnqueueCallback(string id, Action<int, UnityEngine.Object[]> callback)

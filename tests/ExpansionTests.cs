@@ -99,9 +99,15 @@ public class ExpansionTests : GameTest
 	}
 
 	[Fact]
-	public void AnAbortedSkinDownloadCanBeStartedAgain()
+	public void AnAbortedOrLoadingSkinCanBeDownloadedAgain()
 	{
 		List<int> results = new List<int>();
+		File.WriteAllText(OnDisk("SkinPack_Funk.unity"), "prefab Male\n: Animator\n");
+		SkinLoader.LoadSkins(SkinManager.Skins.Funk, results.Add);
+		SkinLoader.DownloadSkins(SkinManager.Skins.Funk, results.Add);
+		Host.Run(0.2f);
+		Assert.Equal(new[] { 0, 0 }, results);
+		results.Clear();
 
 		using(LocalServer server = new LocalServer())
 		{

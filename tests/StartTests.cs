@@ -44,6 +44,18 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void OnAHandheldWithoutMountedStorageTheStartGoesOnToTheStory()
+	{
+		Handheld();
+		AndroidJavaObject.externalStorageState = "removed";
+
+		Start("SplashScreen");
+		Host.Run(1.0f);
+		Assert.Equal("StoryScene", Application.loadedLevelName);
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("Error: Exception"));
+	}
+
+	[Fact]
 	public void ReturningPlayerGoesToTheMainMenu()
 	{
 		PlayerPrefs.SetString("LastPlay", "2026-12-01 10:00:00");

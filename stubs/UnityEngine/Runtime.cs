@@ -107,6 +107,7 @@ namespace UnityEngine
 			platform = RuntimePlatform.LinuxPlayer;
 			systemLanguage = SystemLanguage.English;
 			SystemInfo.deviceType = DeviceType.Desktop;
+			AndroidJavaObject.externalStorageState = "mounted";
 		}
 	}
 
@@ -235,6 +236,12 @@ namespace UnityEngine
 	{
 		private const string PackageName = "com.example.zombieshooter";
 
+		/// <summary>
+		/// Settable: the state of the device's external storage, "mounted" unless a test says
+		/// otherwise.
+		/// </summary>
+		public static string externalStorageState = "mounted";
+
 		private readonly string className;
 		private readonly object[] arguments;
 
@@ -283,7 +290,7 @@ namespace UnityEngine
 				case "android.content.pm.PackageInfo.versionCode":
 					return (T)(object)1;
 				case "android.os.Environment.getExternalStorageState":
-					return (T)(object)"mounted";
+					return (T)(object)externalStorageState;
 				case "android.os.Environment.getExternalStorageDirectory":
 					return (T)(object)new AndroidJavaObject("java.io.File", Path.Combine(Application.persistentDataPath, "sdcard"));
 				case "java.io.File.getPath":
