@@ -27,9 +27,9 @@ public class AiRotateTo : AiTask
         // Speed is in degrees per second; 100 turns a 90 degree gap in 0.9 s.
         Quaternion updatedRotation = Quaternion.RotateTowards(localTransform.localRotation, Quaternion.Euler(RotateGoal), Speed * Time.deltaTime);
         localTransform.localRotation = updatedRotation;
-        // Exact Euler comparison: a goal with negative or 360+ angles, or an equivalent Euler
-        // form, never matches, so the task keeps running.
-        if(updatedRotation.eulerAngles == RotateGoal)
+        // Rotations are compared, so a goal with negative or 360+ angles, or an equivalent Euler
+        // form, matches too.
+        if(updatedRotation == Quaternion.Euler(RotateGoal))
         {
             ReportTaskDone();
         }

@@ -5,12 +5,12 @@ public class AiRotateToTimed : AiTask
     public Vector3 RotateGoal;
     public float Speed = 100.0f;
     /// <summary>
-    /// Counts down across runs and is never reset, so a second run only ends when the rotation
-    /// matches exactly.
+    /// Seconds each run lasts at most, when the rotation does not match before.
     /// </summary>
     public float timer = 1.0f;
 
     private Transform localTransform;
+    private float timeLeft;
 	
 	private void Update()
 	{
@@ -19,14 +19,14 @@ public class AiRotateToTimed : AiTask
 
         RotateToGoal();
 
-        Debug.Log("Timer:" + timer);
+        Debug.Log("Timer:" + timeLeft);
 
-        // After the timer has run out, only the exact rotation match can end the task.
-        if(timer <= 0)
+        // A run ended by the rotation match above is not ended again by the timer.
+        if(timeLeft <= 0 || !isTaskRunning)
             return;
 
-        timer -= 1 * Time.deltaTime;
-        if(timer <= 0)
+        timeLeft -= 1 * Time.deltaTime;
+        if(timeLeft <= 0)
         {
             ReportTaskDone();
         }
@@ -40,11 +40,17 @@ public class AiRotateToTimed : AiTask
         enabled = false;
     }
 
+    public override void StartTask()
+    {
+        base.StartTask();
+        timeLeft = timer;
+    }
+
     private void RotateToGoal()
     {
         Quaternion updatedRotation = Quaternion.RotateTowards(localTransform.localRotation, Quaternion.Euler(RotateGoal), Speed * Time.deltaTime);
         localTransform.localRotation = updatedRotation;
-        if(updatedRotation.eulerAngles == RotateGoal)
+        if(updatedRotation == Quaternion.Euler(RotateGoal))
         {
             Debug.Log("DONE");
             ReportTaskDone();

@@ -135,12 +135,14 @@ public class Character : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Unlike Hit, only the explosion branch checks isAlive, so a dead zombie caught by another
-	/// trap can die and report again. An unlisted trap type only removes the zombie from the
-	/// manager.
+	/// An unlisted trap type only removes the zombie from the manager.
 	/// </summary>
 	public void HitByTrap(Trap.TrapType trapType)
 	{
+		// As in Hit, a dead zombie caught by a trap does not die, score or report again.
+		if(!isAlive)
+			return;
+		
 		// Hit by explosion
 		if(trapType == Trap.TrapType.Explosion)
 		{
@@ -198,7 +200,8 @@ public class Character : MonoBehaviour
 		}
 		
 		// Play headshot sound
-		SoundManager.Instance.PlayClip(SoundManager.SoundClip.Headshot, Vector3.zero, false);
+		if(scoreType == DamageTextGui.ScoreType.Headshot)
+			SoundManager.Instance.PlayClip(SoundManager.SoundClip.Headshot, Vector3.zero, false);
 	}
 
 	public Vector3 GetPosition()

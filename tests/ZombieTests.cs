@@ -45,7 +45,7 @@ public class ZombieTests : GameTest
 		Host.Run(0.5f);
 		Assert.True(zombie.position == new Vector3(-3, 0, 20));
 
-		Host.Run(12.0f);
+		Host.Run(12.8f);
 		Assert.InRange(zombie.position.z, 10.0f, 12.0f);
 		Assert.Equal(0.0f, zombie.eulerAngles.y, 1);
 	}
@@ -75,6 +75,30 @@ public class ZombieTests : GameTest
 		Host.Run(2.0f);
 		Assert.Equal(90.0f, zombie.transform.eulerAngles.y, 1);
 		Assert.Equal((int)State.Idle, zombie.GetComponentInChildren<Animator>().GetInteger("MainState"));
+	}
+
+	[Fact]
+	public void RotationsEndAtAnEquivalentGoalAndTheTimedOneAfterItsTimerEachRun()
+	{
+		StartMission();
+		GameObject zombie = new GameObject("Zombie3");
+		zombie.AddComponent<CharacterAnimation>();
+		AiBrain brain = zombie.AddComponent<AiBrain>();
+		AiRotateTo rotate = zombie.AddComponent<AiRotateTo>();
+		rotate.RotateGoal = new Vector3(0, -90, 0);
+		AiRotateToTimed timed = zombie.AddComponent<AiRotateToTimed>();
+		timed.RotateGoal = new Vector3(0, -180, 0);
+		timed.timer = 5.0f;
+		AiRotateToTimed slow = zombie.AddComponent<AiRotateToTimed>();
+		slow.RotateGoal = new Vector3(0, -150, 0);
+		slow.Speed = 10.0f;
+		brain.ArrayOfTasks = new AiTask[] { rotate, timed, slow };
+		zombie.AddComponent<Character>();
+
+		Host.Run(2.3f);
+		Assert.InRange(zombie.transform.eulerAngles.y, 183.0f, 188.0f);
+		Host.Run(3.7f);
+		Assert.InRange(zombie.transform.eulerAngles.y, 245.0f, 262.0f);
 	}
 
 	[Fact]
@@ -144,7 +168,9 @@ public class ZombieTests : GameTest
 		character.ToggleTrapZoneInfo(true, DamageTextGui.ScoreType.FireTrap);
 		character.Hit(zombie.position, Vector3.forward);
 		character.Hit(zombie.position, Vector3.forward);
+		character.HitByTrap(Trap.TrapType.Toxic);
 		Host.Frame();
+		Assert.Null(Host.Find("AcidOnHit(Clone)"));
 		Assert.Single(GooglePlay.ReportedAchievements);
 		Assert.Equal(1, GooglePlay.AchievementProgress[GooglePlay.Achievements.ZombieSlayer]);
 		Assert.True(marker == null);
