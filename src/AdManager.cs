@@ -167,14 +167,10 @@ public class AdManager : MonoBehaviour
 		}
 		
 		int hour = Convert.ToInt32(timeAndDate[0]);
-		if (hour != DateTime.Now.Hour)
+		int minutes = Convert.ToInt32(timeAndDate[1]);
+		// Minutes since the last ad, also across the hour and midnight
+		if ((DateTime.Now.Hour * 60 + DateTime.Now.Minute - hour * 60 - minutes + 1440) % 1440 > adInterval)
 			return true;
-		else
-		{
-			int minutes = Convert.ToInt32(timeAndDate[1]);
-			if ((DateTime.Now.Minute - minutes) > adInterval)
-				return true;
-		}
 		
 		return false;
 	}
