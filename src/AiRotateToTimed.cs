@@ -21,7 +21,8 @@ public class AiRotateToTimed : AiTask
 
         Debug.Log("Timer:" + timeLeft);
 
-        // A run ended by the rotation match above is not ended again by the timer.
+        // A timer of zero or less never ends a run, and a run the match above ended is not
+        // ended again.
         if(timeLeft <= 0 || !isTaskRunning)
             return;
 
