@@ -23,8 +23,4 @@ public class FacebookUser
 		get { return profilePicture; }
 		set { profilePicture = value; }
 	}
-	
-	public FacebookUser()
-	{
-	}
 }

@@ -58,10 +58,6 @@ public class SkinInfoWindow : MonoBehaviour
 	
 	private float redirectTime = 2f;
 
-	public SkinInfoWindow()
-	{
-	}
-
 	private void Update()
 	{
 		if (this.currentState == SkinInfoWindow.WindowStates.DownloadingSkin)

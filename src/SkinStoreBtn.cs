@@ -18,10 +18,6 @@ public class SkinStoreBtn : MonoBehaviour
 	
 	private bool isAvailable;
 
-	public SkinStoreBtn()
-	{
-	}
-
 	/// <summary>
 	/// "Available" here means owned. The lock sprite and description show only for unowned skins
 	/// that cannot be bought. The star buy button shows only for unowned skins that can be bought.

@@ -6,10 +6,6 @@ public class SplashScreenGui : MonoBehaviour
 {
 	public UILabel VersionLabel;
 
-	public SplashScreenGui()
-	{
-	}
-
 	private void Start()
 	{
 		this.SetAppConfigs();
