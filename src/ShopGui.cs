@@ -1,5 +1,3 @@
-using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class ShopGui : MonoBehaviour
@@ -62,7 +60,7 @@ public class ShopGui : MonoBehaviour
 		SkinManager.Skins currentSkin = SkinManager.CurrentSkin;
 		// Button i is cast to SkinManager.Skins, so SkinStoreBtns must be ordered exactly like the
 		// enum values.
-		for (int i = 0; i < (int)this.SkinStoreBtns.Length; i++)
+		for (int i = 0; i < this.SkinStoreBtns.Length; i++)
 		{
 			SkinManager.Skins gotSkin = (SkinManager.Skins)i;
 			SkinManager.SkinData skinData = SkinManager.GetSkinData(gotSkin);
@@ -102,17 +100,17 @@ public class ShopGui : MonoBehaviour
 
 	public void OnPressingBuy100Stars()
 	{
-		IAPManager.Buy(IAPManager.Products.OneHundredStars, new Action<IAPManager.Products>(this.OnPurchasedProduct));
+		IAPManager.Buy(IAPManager.Products.OneHundredStars, this.OnPurchasedProduct);
 	}
 
 	public void OnPressingBuy200Stars()
 	{
-		IAPManager.Buy(IAPManager.Products.TwoHundredStars, new Action<IAPManager.Products>(this.OnPurchasedProduct));
+		IAPManager.Buy(IAPManager.Products.TwoHundredStars, this.OnPurchasedProduct);
 	}
 
 	public void OnPressingBuy500Stars()
 	{
-		IAPManager.Buy(IAPManager.Products.FiveHundredStars, new Action<IAPManager.Products>(this.OnPurchasedProduct));
+		IAPManager.Buy(IAPManager.Products.FiveHundredStars, this.OnPurchasedProduct);
 	}
 
 	public void OnPressingBuyAdFreeVersion()
@@ -123,7 +121,7 @@ public class ShopGui : MonoBehaviour
 		{
 			return;
 		}
-		IAPManager.Buy(IAPManager.Products.AdFreeVersion, new Action<IAPManager.Products>(this.OnPurchasedProduct));
+		IAPManager.Buy(IAPManager.Products.AdFreeVersion, this.OnPurchasedProduct);
 	}
 
 	public void OnPressingDefaultSkinBtn()
@@ -200,7 +198,7 @@ public class ShopGui : MonoBehaviour
 
 	private void UpdateShopPrices()
 	{
-		for (int i = 0; i < (int)this.ShopItemPrices.Length; i++)
+		for (int i = 0; i < this.ShopItemPrices.Length; i++)
 		{
 			// Label i shows product i + 1, so product value 0 never gets a label. When the product
 			// data is null, the label keeps its previous text.

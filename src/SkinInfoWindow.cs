@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -96,17 +95,17 @@ public class SkinInfoWindow : MonoBehaviour
 		this.selectedSkin = skin;
 		this.SwitchState(windowState);
 		string text = Translator.GetText(this.selectedData.NameId);
-		for (int i = 0; i < (int)this.HeaderLabels.Length; i++)
+		for (int i = 0; i < this.HeaderLabels.Length; i++)
 		{
 			this.HeaderLabels[i].text = text;
 		}
 		string text1 = Translator.GetText(this.selectedData.DescriptionId);
-		for (int j = 0; j < (int)this.BodyLabels.Length; j++)
+		for (int j = 0; j < this.BodyLabels.Length; j++)
 		{
 			this.BodyLabels[j].text = text1;
 		}
 		string headerSprite = this.GetHeaderSprite();
-		for (int k = 0; k < (int)this.HeaderSprites.Length; k++)
+		for (int k = 0; k < this.HeaderSprites.Length; k++)
 		{
 			this.HeaderSprites[k].spriteName = headerSprite;
 		}
@@ -157,7 +156,7 @@ public class SkinInfoWindow : MonoBehaviour
 	public void OnPressingDownloadBtn()
 	{
 		AnalyticsManager.ReportFlowStep(string.Concat("PressedDownload:", this.selectedSkin));
-		SkinLoader.DownloadSkins(this.selectedSkin, new Action<int>(this.OnSkinLoaded));
+		SkinLoader.DownloadSkins(this.selectedSkin, this.OnSkinLoaded);
 		this.SwitchState(SkinInfoWindow.WindowStates.DownloadingSkin);
 	}
 
@@ -166,7 +165,7 @@ public class SkinInfoWindow : MonoBehaviour
 		AnalyticsManager.ReportFlowStep(string.Concat("PressedLoad:", this.selectedSkin));
 		// The load path keeps the current state, so no spinner is shown. OnSkinLoaded handles the
 		// result.
-		SkinLoader.LoadSkins(this.selectedSkin, new Action<int>(this.OnSkinLoaded));
+		SkinLoader.LoadSkins(this.selectedSkin, this.OnSkinLoaded);
 	}
 
 	public void OnPressingEquipBtn()

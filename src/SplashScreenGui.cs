@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -21,7 +20,7 @@ public class SplashScreenGui : MonoBehaviour
 		IAPManager.Initialize();
 		SkinManager.Initialize();
 		NetworkTester.IsConnected();
-		OneSignal.Init("YOUR_ONESIGNAL_APP_ID", "YOUR_GOOGLE_PROJECT_NUMBER", new OneSignal.NotificationReceived(SplashScreenGui.HandleNotification));
+		OneSignal.Init("YOUR_ONESIGNAL_APP_ID", "YOUR_GOOGLE_PROJECT_NUMBER", SplashScreenGui.HandleNotification);
 		// Any input cancels the intro movie.
 		Handheld.PlayFullScreenMovie("Zalroro_Intro.mp4", Color.black, FullScreenMovieControlMode.CancelOnInput, FullScreenMovieScalingMode.Fill);
 	}
@@ -40,7 +39,7 @@ public class SplashScreenGui : MonoBehaviour
 
 	private void CheckGameFiles()
 	{
-		ExpansionManager.LoadRegionBundlesIfAvailable(new Action<int>(this.OnLoadingComplete));
+		ExpansionManager.LoadRegionBundlesIfAvailable(this.OnLoadingComplete);
 	}
 
 	private void OnLoadingComplete(int loadingState)
