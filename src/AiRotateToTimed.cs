@@ -26,7 +26,7 @@ public class AiRotateToTimed : AiTask
         if(timeLeft <= 0 || !isTaskRunning)
             return;
 
-        timeLeft -= 1 * Time.deltaTime;
+        timeLeft -= Time.deltaTime;
         if(timeLeft <= 0)
         {
             ReportTaskDone();

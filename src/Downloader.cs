@@ -272,7 +272,7 @@ public class Downloader : MonoBehaviour
 	
 	private void UpdateDownloadStream()
 	{
-		if ((!isDownloading) || (downloadStream == null))
+		if (!isDownloading || downloadStream == null)
 			return;
 		
 		if (downloadStream.isDone)

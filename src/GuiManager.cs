@@ -225,7 +225,6 @@ public class GuiManager : MonoBehaviour
 	public void OnPressingBack()
 	{
 		Time.timeScale = 1.0f;
-		int region = ((SceneInfo.GetCurrentLevelId() - 3) / 10);
 		LoadingManager.Instance.GotoRegionWindowInMainMenu(false, hasFailed);
 	}
 	

@@ -21,7 +21,7 @@ public class NetworkTester : MonoBehaviour
 
 		CheckUrl();
 
-		if ((!canConnectToUrl))
+		if (!canConnectToUrl)
 		{
 			return false;
 		}
@@ -59,7 +59,7 @@ public class NetworkTester : MonoBehaviour
 		
 		canConnectToUrl = string.IsNullOrEmpty(www.error);
 		
-		if ((!canConnectToUrl)) 
+		if (!canConnectToUrl) 
 		{
 			Debug.Log ("WWW Error: " + www.error);
 		}

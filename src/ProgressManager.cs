@@ -388,7 +388,7 @@ public static class ProgressManager
 	public static bool HasReceivedDownloadGift(int area)
 	{
 		// Use int, since PlayerPrefs don't store booleans
-		return (PlayerPrefs.GetInt(string.Format("GivenDownloadGift_{0}", area), 0) == 1) ? true : false;
+		return PlayerPrefs.GetInt(string.Format("GivenDownloadGift_{0}", area), 0) == 1;
 	}
 
 	public static void SetReceivedDownloadGift(int area)

@@ -68,7 +68,7 @@ public class ShopGui : MonoBehaviour
 			this.SkinStoreBtns[i].Toggle(currentSkin == gotSkin);
 			// The first skin is always reported as downloaded, so it never shows the download
 			// sprite.
-			this.SkinStoreBtns[i].ToggleDownloaded((i == 0 ? true : SkinLoader.GotSkinOnDisk(gotSkin)));
+			this.SkinStoreBtns[i].ToggleDownloaded(i == 0 || SkinLoader.GotSkinOnDisk(gotSkin));
 		}
 	}
 

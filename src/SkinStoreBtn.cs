@@ -26,10 +26,10 @@ public class SkinStoreBtn : MonoBehaviour
 	{
 		this.AvailableContainer.SetActive(isAvailable);
 		this.isAvailable = isAvailable;
-		this.LockedSprite.enabled = (isAvailable ? false : !canBeBought);
-		this.StarBuyBtn.SetActive((isAvailable ? false : canBeBought));
+		this.LockedSprite.enabled = !isAvailable && !canBeBought;
+		this.StarBuyBtn.SetActive(!isAvailable && canBeBought);
 		this.StarPriceLabel.text = string.Concat("[ffff00]x[-]", price);
-		this.DescriptionLabel.enabled = (isAvailable ? false : !canBeBought);
+		this.DescriptionLabel.enabled = !isAvailable && !canBeBought;
 		this.DescriptionLabel.text = descriptionText;
 	}
 
