@@ -107,7 +107,7 @@ public class Character : MonoBehaviour
 		TurnOnRigidBodies();
 
 		// The impulse is aimed half a unit lower so the body tips down as well as back.
-		AddForceToJoins(point, hitVector - Vector3.up * 0.5f, 200.0f);
+		AddForceToJoints(point, hitVector - Vector3.up * 0.5f, 200.0f);
 		
 		// Send hit message
 		MissionManager.Instance.ReportCharacterHit(this);
@@ -184,19 +184,19 @@ public class Character : MonoBehaviour
 	{
 		// Offset for the damage text: one unit right in world space and half a unit up the
 		// zombie's own up axis.
-		Vector3 soundOffset = Vector3.right + localTransform.up * 0.5f;
+		Vector3 textOffset = Vector3.right + localTransform.up * 0.5f;
 
 		// Spawn 3D damage info
 		// Spawn Hit info
 		if(scoreType == DamageTextGui.ScoreType.Hit)
 		{
 			// A plain hit scores 100; any other type is shown as 500.
-			GuiManager.Instance.SpawnDamageText(scoreType, 100, comboCount, localTransform, soundOffset);
+			GuiManager.Instance.SpawnDamageText(scoreType, 100, comboCount, localTransform, textOffset);
 		}
 		// Headshot
 		else
 		{
-			GuiManager.Instance.SpawnDamageText(scoreType, 500, comboCount, localTransform, soundOffset);
+			GuiManager.Instance.SpawnDamageText(scoreType, 500, comboCount, localTransform, textOffset);
 		}
 		
 		// Play headshot sound
@@ -447,7 +447,7 @@ public class Character : MonoBehaviour
 		listOfRigidBodies[0].AddForce(Vector3.up * 200000.0f * Time.deltaTime);
 	}
 	
-	private void AddForceToJoins(Vector3 point, Vector3 vector, float force)
+	private void AddForceToJoints(Vector3 point, Vector3 vector, float force)
 	{
 		for(int i = 0; i < listOfRigidBodies.Count; i++)
 		{
@@ -464,7 +464,7 @@ public class Character : MonoBehaviour
 		}
 	}
 	
-	private void AddExplosionForceToJoins(float force, Vector3 explosionPoint)
+	private void AddExplosionForceToJoints(float force, Vector3 explosionPoint)
 	{
 		for(int i = 0; i < listOfRigidBodies.Count; i++)
 		{

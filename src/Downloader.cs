@@ -314,16 +314,16 @@ public class Downloader : MonoBehaviour
 		}
 	}
 	
-	private IEnumerator FetchAndLoadFile(string fileId, string fileName)
+	private IEnumerator FetchAndLoadFile(string fileId, string fileUrl)
 	{
-		Debug.Log("Starting to load file: " + fileName + " - Downloader.cs");
-		WWW file = WWW.LoadFromCacheOrDownload(fileName, 1);
+		Debug.Log("Starting to load file: " + fileUrl + " - Downloader.cs");
+		WWW file = WWW.LoadFromCacheOrDownload(fileUrl, 1);
 
 		yield return file;
 		
 		if (!string.IsNullOrEmpty(file.error) || file.assetBundle == null)
 		{
-			Debug.Log("Loading error when loading file: " + fileName + " Error: " + file.error);
+			Debug.Log("Loading error when loading file: " + fileUrl + " Error: " + file.error);
 			
 			Action<int, UnityEngine.Object[]> callback = DequeueCallback(fileId);
 			if (callback != null) 
@@ -336,7 +336,7 @@ public class Downloader : MonoBehaviour
 			if (callback != null) 
 				callback(0, data);
 			
-			Debug.Log(fileName + " has been successfully been loaded to the memory.");
+			Debug.Log(fileUrl + " has been successfully been loaded to the memory.");
 		}
 		
 		file.Dispose();

@@ -62,13 +62,13 @@ public class ShopGui : MonoBehaviour
 		// enum values.
 		for (int i = 0; i < this.SkinStoreBtns.Length; i++)
 		{
-			SkinManager.Skins gotSkin = (SkinManager.Skins)i;
-			SkinManager.SkinData skinData = SkinManager.GetSkinData(gotSkin);
-			this.SkinStoreBtns[i].SetAvailable(SkinManager.GotSkin(gotSkin), skinData.CanBeBought, skinData.Price, Translator.GetText(skinData.DescriptionId));
-			this.SkinStoreBtns[i].Toggle(currentSkin == gotSkin);
+			SkinManager.Skins skin = (SkinManager.Skins)i;
+			SkinManager.SkinData skinData = SkinManager.GetSkinData(skin);
+			this.SkinStoreBtns[i].SetAvailable(SkinManager.GotSkin(skin), skinData.CanBeBought, skinData.Price, Translator.GetText(skinData.DescriptionId));
+			this.SkinStoreBtns[i].Toggle(currentSkin == skin);
 			// The first skin is always reported as downloaded, so it never shows the download
 			// sprite.
-			this.SkinStoreBtns[i].ToggleDownloaded(i == 0 || SkinLoader.GotSkinOnDisk(gotSkin));
+			this.SkinStoreBtns[i].ToggleDownloaded(i == 0 || SkinLoader.GotSkinOnDisk(skin));
 		}
 	}
 
@@ -202,8 +202,8 @@ public class ShopGui : MonoBehaviour
 		{
 			// Label i shows product i + 1, so product value 0 never gets a label. When the product
 			// data is null, the label keeps its previous text.
-			IAPManager.Products products = (IAPManager.Products)(i + 1);
-			IAPManager.ProductData productData = IAPManager.GetProductData(products);
+			IAPManager.Products product = (IAPManager.Products)(i + 1);
+			IAPManager.ProductData productData = IAPManager.GetProductData(product);
 			if (productData == null)
 			{
 				continue;
@@ -248,25 +248,25 @@ public class ShopGui : MonoBehaviour
 	private void OnPurchasedProduct(IAPManager.Products itemBought)
 	{
 		// A product not listed here leaves the confirmation header empty.
-		string empty = string.Empty;
+		string wareString = string.Empty;
 		if (itemBought == IAPManager.Products.AdFreeVersion)
 		{
-			empty = Translator.GetText("AdFreeHeader");
+			wareString = Translator.GetText("AdFreeHeader");
 		}
 		else if (itemBought == IAPManager.Products.OneHundredStars)
 		{
-			empty = Translator.GetText("OneHundredStars");
+			wareString = Translator.GetText("OneHundredStars");
 		}
 		else if (itemBought == IAPManager.Products.TwoHundredStars)
 		{
-			empty = Translator.GetText("TwoHundredStars");
+			wareString = Translator.GetText("TwoHundredStars");
 		}
 		else if (itemBought == IAPManager.Products.FiveHundredStars)
 		{
-			empty = Translator.GetText("FiveHundredStars");
+			wareString = Translator.GetText("FiveHundredStars");
 		}
 		AnalyticsManager.ReportFlowStep(string.Concat("ItemBought:", itemBought.ToString()));
-		this.ConfirmWindow.Show(empty);
+		this.ConfirmWindow.Show(wareString);
 		// Refreshed after every purchase so a completed ad-free purchase swaps the price label for
 		// the icon.
 		this.UpdateAdFreeVersion();

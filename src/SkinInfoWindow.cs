@@ -61,11 +61,11 @@ public class SkinInfoWindow : MonoBehaviour
 	{
 		if (this.currentState == SkinInfoWindow.WindowStates.DownloadingSkin)
 		{
-			Vector3 vector3 = this.LoadingCircle.localEulerAngles;
+			Vector3 angles = this.LoadingCircle.localEulerAngles;
 			// Spins the loading circle at 100 degrees per second, only while a download is
 			// running.
-			vector3.z = vector3.z - 100f * Time.deltaTime;
-			this.LoadingCircle.localEulerAngles = vector3;
+			angles.z = angles.z - 100f * Time.deltaTime;
+			this.LoadingCircle.localEulerAngles = angles;
 		}
 	}
 
@@ -94,15 +94,15 @@ public class SkinInfoWindow : MonoBehaviour
 		this.parentGui = parentGui;
 		this.selectedSkin = skin;
 		this.SwitchState(windowState);
-		string text = Translator.GetText(this.selectedData.NameId);
+		string skinName = Translator.GetText(this.selectedData.NameId);
 		for (int i = 0; i < this.HeaderLabels.Length; i++)
 		{
-			this.HeaderLabels[i].text = text;
+			this.HeaderLabels[i].text = skinName;
 		}
-		string text1 = Translator.GetText(this.selectedData.DescriptionId);
+		string description = Translator.GetText(this.selectedData.DescriptionId);
 		for (int j = 0; j < this.BodyLabels.Length; j++)
 		{
-			this.BodyLabels[j].text = text1;
+			this.BodyLabels[j].text = description;
 		}
 		string headerSprite = this.GetHeaderSprite();
 		for (int k = 0; k < this.HeaderSprites.Length; k++)
@@ -128,8 +128,8 @@ public class SkinInfoWindow : MonoBehaviour
 		if (stars < this.selectedData.Price)
 		{
 			this.SwitchState(SkinInfoWindow.WindowStates.NotEnoughStars);
-			int price = this.selectedData.Price - stars;
-			this.StartRedirect(price);
+			int starsMissing = this.selectedData.Price - stars;
+			this.StartRedirect(starsMissing);
 			return;
 		}
 		// Stars are deducted and stored before the skin is unlocked.
