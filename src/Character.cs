@@ -266,8 +266,7 @@ public class Character : MonoBehaviour
 		}
 		else
 		{
-			// 0 is the success status that OnSkinLoaded expects.
-			OnSkinLoaded(0);
+			OnSkinLoaded((int)Downloader.DownloadMessages.NoIssues);
 		}
 	}
 	
@@ -491,7 +490,7 @@ public class Character : MonoBehaviour
 	private void OnSkinLoaded(int statusId)
 	{
 		// Load error
-		if(statusId != 0)
+		if(statusId != (int)Downloader.DownloadMessages.NoIssues)
 		{
 			Debug.LogError("Error! Could not load skin: " + meshSkin + " Type: " + ZombieType);
 			

@@ -131,7 +131,7 @@ public class Downloader : MonoBehaviour
 			StartCoroutine(FetchAndLoadFile(regionFileName, "file://" + diskLocation + regionFileName));
 		}
 		else
-			callback(2, null);
+			callback((int)DownloadMessages.LoadingError, null);
 	}
 	
 	public void DownloadRegion(string regionFileName, Action<int, UnityEngine.Object[]> callback)
@@ -163,7 +163,7 @@ public class Downloader : MonoBehaviour
 		else
 		{
 			Debug.Log("Could not find skin files on disk: " + skinFileName);
-			callback(2, null);
+			callback((int)DownloadMessages.LoadingError, null);
 		}
 	}
 	
@@ -284,7 +284,7 @@ public class Downloader : MonoBehaviour
 				
 				Action<int, UnityEngine.Object[]> callback = DequeueCallback(fileToDownload);
 				if (callback != null) 
-					callback(1, null);
+					callback((int)DownloadMessages.DownloadingError, null);
 				
 				downloadStream.Dispose();
 				downloadStream = null;
@@ -327,14 +327,14 @@ public class Downloader : MonoBehaviour
 			
 			Action<int, UnityEngine.Object[]> callback = DequeueCallback(fileId);
 			if (callback != null) 
-				callback(2, null);
+				callback((int)DownloadMessages.LoadingError, null);
 		}
 		else
 		{
 			UnityEngine.Object[] data = file.assetBundle.LoadAll();
 			Action<int, UnityEngine.Object[]> callback = DequeueCallback(fileId);
 			if (callback != null) 
-				callback(0, data);
+				callback((int)DownloadMessages.NoIssues, data);
 			
 			Debug.Log(fileUrl + " has been successfully been loaded to the memory.");
 		}

@@ -290,9 +290,9 @@ public class SkinInfoWindow : MonoBehaviour
 
 	private void OnSkinLoaded(int statusId)
 	{
-		// Only status 0 counts as success, and success goes straight to equipping. Any other value
+		// Only NoIssues counts as success, and success goes straight to equipping. Any other value
 		// shows the error state.
-		if (statusId == 0)
+		if (statusId == (int)Downloader.DownloadMessages.NoIssues)
 		{
 			this.OnPressingEquipBtn();
 		}

@@ -27,8 +27,7 @@ public class SplashScreenGui : MonoBehaviour
 
 	private void SetAppConfigs()
 	{
-		// -1 is Unity's SleepTimeout.NeverSleep, which keeps the screen on.
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Screen.autorotateToLandscapeLeft = true;
 		Screen.autorotateToLandscapeRight = true;
 		Screen.autorotateToPortrait = false;

@@ -160,6 +160,11 @@ namespace UnityEngine
 		public static int height = 720;
 	}
 
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+
 	public enum ScreenOrientation
 	{
 		Portrait,
