@@ -67,12 +67,12 @@ public class AiMoveToWithParticleEnd : AiTask
         // The particle is spawned only once because ReportTaskDone stops this task's Update.
         if(Vector3.Distance(updatedPosition, EndPoint.position) < 0.1f)
         {
-             // Raised 0.15 units so the effect appears just above the zombie's feet instead of in
-             // the ground.
-             Vector3 particlePosition = new Vector3(localTransform.position.x, localTransform.position.y + 0.15f, localTransform.position.z);
-                        // ParticleObject must be set or Instantiate fails before the task reports
-                        // done.
-                        Instantiate(ParticleObject, particlePosition, Quaternion.identity);
+            // Raised 0.15 units so the effect appears just above the zombie's feet instead of in
+            // the ground.
+            Vector3 particlePosition = new Vector3(localTransform.position.x, localTransform.position.y + 0.15f, localTransform.position.z);
+            // ParticleObject must be set or Instantiate fails before the task reports
+            // done.
+            Instantiate(ParticleObject, particlePosition, Quaternion.identity);
             ReportTaskDone();
         }
     }
